@@ -56,6 +56,8 @@ public class AdPayCallback : MonoBehaviour
                     int id = int.Parse(str[1]);
                     if (callback_Int != null)
                         callback_Int(id);
+                    if (callback_Str != null)
+                        callback_Str(product[id]);
                     callback_Int = null;
                     callback_Str = null;
                 }
