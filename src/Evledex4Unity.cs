@@ -81,7 +81,7 @@ public class Evledex4Unity
 
     public void ShareFB()
     {
-        string key = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+        string key = DateTime.Now.ToString("yyyyMMdd");
         Debug.Log("+++ Now Time:" + key);
         if (PlayerPrefs.GetInt(key, 0) == 0)
         {
@@ -376,7 +376,7 @@ public class Evledex4Unity
         if (dateTimeString == "")
             return true;
         System.DateTime oldTime = System.DateTime.Parse(dateTimeString);
-        return (nowTime.Month != oldTime.Month || nowTime.Day != oldTime.Day);
+        return (nowTime.Year != oldTime.Year || nowTime.Month != oldTime.Month || nowTime.Day != oldTime.Day);
     }
     public int GetDailyBonusDay()
     {

@@ -262,6 +262,8 @@ public class JobTests
         PlayerPrefs.SetString("DateTime", DateTime.Now.AddDays(-1).ToString());
         PlayerPrefs.SetInt("BonusDay", 6);
         Assert.True(bridge.IsCanShowDailyBonus());
+        PlayerPrefs.SetString("DateTime", DateTime.Now.AddYears(-1).ToString());
+        Assert.True(bridge.IsCanShowDailyBonus());
         PlayerPrefs.SetInt("BonusDay", 7);
         Assert.False(bridge.IsCanShowDailyBonus());
     }
