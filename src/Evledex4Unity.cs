@@ -5,14 +5,14 @@ using System;
 public class Evledex4Unity
 {
 
-    private readonly string AdndroidAdPackageName = "com.sdkUnity.UnityApiAbuse";
+    private readonly string AndroidAdClassName = "com.sdkUnity.UnityApiAbuse";
     private readonly string AndroidPayClassName = "pay.unity.UnityPayAbuse";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 
     private static Evledex4Unity mInstance;
     private AndroidJavaClass mAndroidAdClass;
     private AndroidJavaClass mAndroidPayClass;
-    private AndroidJavaObject mAdnroidGameObj;
+    private AndroidJavaObject mAndroidGameObj;
     private AndroidJavaObject mActivity;
     private AndroidJavaObject mWindow;
 
@@ -37,7 +37,7 @@ public class Evledex4Unity
     void Init()
     {
         if (mAndroidAdClass == null)
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
         if (mAndroidPayClass == null)
             mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
         if(mActivity == null)
@@ -237,11 +237,11 @@ public class Evledex4Unity
     public void GetIntegralWallInfo()
     {
 
-        int str1 = PlayerPrefs.GetInt("car4", 0);
-        int str2 = PlayerPrefs.GetInt("car5", 0);
-        int str3 = PlayerPrefs.GetInt("car6", 0);
-        int str4 = PlayerPrefs.GetInt("car7", 0);
-        string str = "2_" + str1 + ",3_" + str2 + ",4_" + str3 + ",5_" + str4;
+        int car4 = PlayerPrefs.GetInt("car4", 0);
+        int car5 = PlayerPrefs.GetInt("car5", 0);
+        int car6 = PlayerPrefs.GetInt("car6", 0);
+        int car7 = PlayerPrefs.GetInt("car7", 0);
+        string str = "2_" + car4 + ",3_" + car5 + ",4_" + car6 + ",5_" + car7;
         Debug.Log("+++ Send IntegralWall Info:" + str);
         mAndroidAdClass.CallStatic("checkIntegralWall", new object[] { str });
     }
@@ -279,8 +279,8 @@ public class Evledex4Unity
 
     private string prefs_str1 = "prize1";
     private string prefs_str2 = "prize2";
-    private readonly string PRZIE_NAME1 = "TENDER LOVE";
-    private readonly string PRZIE_NAME2 = "RAGE ROVER";
+    private readonly string PRIZE_NAME1 = "TENDER LOVE";
+    private readonly string PRIZE_NAME2 = "RAGE ROVER";
     public void ShowWeaponIcon()
     {
         string weapon1 = "bike4_icon";
@@ -306,7 +306,7 @@ public class Evledex4Unity
         if (prize1 > 1)
         {
             PlayerPrefs.SetInt(prefs_str1, prize1 - 1);
-            Instance.Toast("The bike " + PRZIE_NAME1 + " left:" + (prize1 - 1) + " to unlock!");
+            Instance.Toast("The bike " + PRIZE_NAME1 + " left:" + (prize1 - 1) + " to unlock!");
             Instance.ShowWeaponIcon();
         }
         else if (prize1 == 1)
@@ -318,7 +318,7 @@ public class Evledex4Unity
         else if (prize2 > 1)
         {
             PlayerPrefs.SetInt(prefs_str2, prize2 - 1);
-            Instance.Toast("The bike " + PRZIE_NAME2 + " left:" + (prize2 - 1) + " to unlock!");
+            Instance.Toast("The bike " + PRIZE_NAME2 + " left:" + (prize2 - 1) + " to unlock!");
             Instance.ShowWeaponIcon();
         }
         else if (prize2 == 1)
@@ -410,9 +410,9 @@ public class Evledex4Unity
         yield return new WaitForSeconds(60.0f);
         Instance.ShowVideoIcon("coin_main" + str);
     }
-    public bool OnBtnClick(GameObject temp)
+    public bool OnBtnClick(GameObject button)
     {
-        string buttonName = temp.name;
+        string buttonName = button.name;
         Debug.Log("+ _ + Click " + buttonName);
         switch (buttonName)
         {
