@@ -289,13 +289,11 @@ public class Evledex4Unity
         int prize2 = PlayerPrefs.GetInt(prefs_str2, 5);
         if (prize1 > 0)
         {
-            string iname = weapon1 + prize1;
-            ShowVideoIcon(iname);
+            ShowVideoIcon(weapon1 + prize1);
         }
         else if (prize2 > 0)
         {
-            string iname = weapon2 + prize2;
-            ShowVideoIcon(iname);
+            ShowVideoIcon(weapon2 + prize2);
         }
     }
 
@@ -429,8 +427,7 @@ public class Evledex4Unity
 
     public void ShowVideoRewardDlg(string words, int coin)
     {
-        string str = string.Format(words + "{0}", coin);
-        Toast(str);
+        Toast(string.Format(words + "{0}", coin));
     }
 
     public void ShowVideoIcon(string imgName)
